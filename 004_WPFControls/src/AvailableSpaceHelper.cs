@@ -31,8 +31,8 @@ namespace WPFControls {
 
         /// <summary>
         /// Walks the spans in the order they were added, pushing the candidate top below each one.
-        /// It stops at the first span that starts below below + ourHeight. For example, below 0,
-        /// height 10 and spans (0,12) then (30,5) give 12.
+        /// It stops at the first span that starts below the candidate's bottom. For example, below 0,
+        /// height 10 and spans (0,12) then (15,5) give 20; spans (0,12) then (30,5) give 12.
         /// </summary>
         public double GetFirstAvailableSpace( int column, double below, double ourHeight ) {
             if( !mUsedSpaces.ContainsKey( column ) )
@@ -43,6 +43,7 @@ namespace WPFControls {
                 if( u.mTop > b )
                     return t;
                 t = Math.Max( t, u.mTop + u.mHeight );
+                b = t + ourHeight;
             }
 
             return t;

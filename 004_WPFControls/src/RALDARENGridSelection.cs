@@ -48,7 +48,7 @@ namespace WPFControls {
 
         public virtual IADIGridViewModel Parent {
             get { return mParentVM; }
-            set { mParentVM = value; }
+            set { ListenTo( mParentVM, value ); mParentVM = value; }
         }
 
         public virtual bool IsActive {
@@ -200,12 +200,12 @@ namespace WPFControls {
 
         public bool IsWholeRow {
             get {
-                return mSelEndCol - mSelStartCol == (Parent.NumberOfColumns-1) && mSelStartCol==0;
+                return EndColumn - mSelStartCol == (Parent.NumberOfColumns-1) && mSelStartCol==0;
             }
         }
         public bool IsWholeColumn {
             get {
-                return mSelEndRow - mSelStartRow == Parent.NumberOfRows-1 && mSelStartRow==Parent.Parent.MinSelectionRow;
+                return EndRow == Parent.NumberOfRows-1 && mSelStartRow==Parent.Parent.MinSelectionRow;
             }
         }
 
