@@ -2,7 +2,6 @@ namespace DigiOut
 {
     using ManagedUtilities;
     using Microsoft.Win32;
-    using PickDevVendNo;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -1,7 +1,6 @@
 namespace DigiOut
 {
     using ManagedUtilities;
-    using PickDevVendNo;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -31,6 +30,101 @@ namespace DigiOut
         private ImageList mChecks;
         private IContainer components;
         private static int kCfgNameMaxSize = 0x20;
+        private bool mOnToolbar;
+
+        /// <summary>
+        /// A row built without a name is the add row: it shows only its add button. The bits hold
+        /// the lines the configuration sets in the high byte and their levels in the low byte.
+        /// </summary>
+        public unsafe DOutConfigRow(ConfigurationCallback* host, int index, int width, string configName, int bits, bool onToolbar)
+        {
+            this.InitializeComponent();
+            this.mHost = host;
+            this.TabIndex = index;
+            this.Width = width;
+            this.mConfigName.MaxLength = kCfgNameMaxSize;
+            this.mConfigName.Text = configName;
+            this.mOnToolbar = onToolbar;
+            foreach (Button bit in this.BitButtons())
+            {
+                int line = int.Parse((string) bit.Tag);
+                bit.ImageIndex = ((bits >> (line + 8)) & 1) == 0 ? 0 : ((bits >> line) & 1) + 1;
+            }
+            this.mAddRemove.ImageIndex = configName.Length > 0 ? 0 : 1;
+            this.ShowControls(configName.Length > 0);
+        }
+
+        private Button[] BitButtons()
+        {
+            return new Button[] { this.mBit0, this.mBit1, this.mBit2, this.mBit3, this.mBit4, this.mBit5, this.mBit6, this.mBit7 };
+        }
+
+        /// <summary>
+        /// Bit images: 0 blank leaves the line as it is, 1 grey sets it off, 2 green sets it on.
+        /// </summary>
+        public int ConfigBits()
+        {
+            int bits = 0;
+            foreach (Button bit in this.BitButtons())
+            {
+                int line = int.Parse((string) bit.Tag);
+                if (bit.ImageIndex > 0)
+                    bits |= 0x100 << line;
+                if (bit.ImageIndex == 2)
+                    bits |= 1 << line;
+            }
+            return bits;
+        }
+
+        public bool OnToolbar()
+        {
+            return this.mOnToolbar;
+        }
+
+        internal void CheckNames()
+        {
+            this.ConfigNameEdited(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The add row becomes a configuration row with a new add row below it; any other row is
+        /// removed. The names are revalidated either way.
+        /// </summary>
+        private void AddRemove(object sender, EventArgs e)
+        {
+            DOutSetupForm parent = (DOutSetupForm) this.Parent.Parent;
+            if (this.mAddRemove.ImageIndex == 1)
+            {
+                this.mAddRemove.ImageIndex = 0;
+                this.ShowControls(true);
+                parent.AddRow(this.Parent.Controls.Count, "", 0, false);
+                this.SetNameFocus();
+            }
+            else
+            {
+                parent.mErrorProvider.SetError(this.mConfigName, "");
+                this.Parent.Controls.Remove(this);
+                this.Dispose();
+            }
+            parent.CheckNameConflicts();
+        }
+
+        /// <summary>
+        /// Each click moves the bit on from blank to grey to green and back to blank.
+        /// </summary>
+        private void CycleBit(object sender, EventArgs e)
+        {
+            Button bit = (Button) sender;
+            bit.ImageIndex = (bit.ImageIndex + 1) % 3;
+            ((DOutSetupForm) this.Parent.Parent).RefreshOutputState();
+        }
+
+        private unsafe void ApplyConfig(object sender, EventArgs e)
+        {
+            int bits = this.ConfigBits();
+            DOutHost.GetHost(this.mHost).SetOutputs((bits >> 8) & 0xFF, bits & 0xFF);
+            ((DOutSetupForm) this.Parent.Parent).RefreshOutputState();
+        }
 
         public void ShowControls(bool show)
         {

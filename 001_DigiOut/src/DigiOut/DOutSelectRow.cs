@@ -19,6 +19,32 @@ namespace DigiOut
 
 		private System.Windows.Forms.ToolTip mTooltip;
 		private System.ComponentModel.IContainer components;
+		private int mBits;
+
+		unsafe public DOutSelectRow(ConfigurationCallback *host, String configName, int bits)
+		{
+			InitializeComponent();
+			mHost = host;
+			mBits = bits;
+			SetName(configName);
+		}
+
+		/// <summary>
+		/// Shows the check when this configuration matches the device's outputs.
+		/// </summary>
+		internal void ShowState(int outputs)
+		{
+			ShowCheck(DOutHost.Matches(mBits, outputs));
+		}
+
+		/// <summary>
+		/// Sets the device's outputs from this configuration; the window then moves the check mark.
+		/// </summary>
+		unsafe private void ApplyConfiguration(object sender, EventArgs e)
+		{
+			DOutHost.GetHost(mHost).SetOutputs((mBits >> 8) & 0xFF, mBits & 0xFF);
+			((DOutSelectForm)Parent.Parent).RefreshOutputState();
+		}
 
 		/// <summary>
 		/// Show the state of a configuration.

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
+using ManagedUtilities;
 
 namespace DigiOut {
 	public partial class DOutSetupForm : Form {
@@ -28,6 +29,51 @@ namespace DigiOut {
 		private Color mPanelBorderCol;
 
 		/// <summary>
+		/// Builds the dialog in the host's language, puts the header bar and the list panel in
+		/// their place holders' places, and adds a row per host configuration plus the add row.
+		/// </summary>
+		unsafe public DOutSetupForm(ConfigurationCallback *host, int lcid)
+		{
+			IDOutHost dHost;
+			int cou, count, bits;
+			String name;
+			bool onToolbar;
+
+			using (CultureSetter setter = new CultureSetter(lcid))
+			{
+				InitializeComponent();
+			}
+			mHost = host;
+
+			mHeaderBar = new ConfigListHeader(lcid);
+			mHeaderBar.Bounds = mHeaderPH.Bounds;
+			mHeaderBar.Anchor = mHeaderPH.Anchor;
+			mHeaderBar.BackColor = mHeaderPH.BackColor;
+			mHeaderBar.Controls.Add(mHeadingCtrls);
+			mCfgList = new ConfigListPanel();
+			mCfgList.Bounds = mListPH.Bounds;
+			mCfgList.Anchor = mListPH.Anchor;
+			mCfgList.TabIndex = mListPH.TabIndex;
+			Controls.Remove(mHeaderPH);
+			Controls.Remove(mListPH);
+			Controls.Add(mHeaderBar);
+			Controls.Add(mCfgList);
+			SetTransparency();
+			SetPanelBorderColor();
+
+			dHost = DOutHost.GetHost(mHost);
+			count = dHost.GetConfigurationCount();
+			for (cou = 0; cou < count; cou++)
+			{
+				dHost.GetConfiguration(cou, out name, out bits, out onToolbar);
+				AddRow(cou, name, bits, onToolbar);
+			}
+			// The add row is the row without a name.
+			AddRow(count, "", 0, false);
+			CheckNameConflicts();
+		}
+
+		/// <summary>
 		/// Adds one configuration row to the list, sized to the list's current width. Focus moves
 		/// to the name box only when the name is non-empty, so an unnamed row does not take focus.
 		/// </summary>
@@ -46,8 +92,72 @@ namespace DigiOut {
 				cfrow.SetNameFocus();
 		}
 
+		/// <summary>
+		/// Revalidates every name through the last row, the add row, whose check mark stays blank.
+		/// </summary>
 		unsafe public void CheckNameConflicts()
 		{
+			if (mCfgList.Controls.Count > 0)
+				((DOutConfigRow)mCfgList.Controls[mCfgList.Controls.Count - 1]).CheckNames();
+		}
+
+		/// <summary>
+		/// Shows each output line grey (off) or green (on) in the header, and the check mark on
+		/// the rows whose bits match the outputs.
+		/// </summary>
+		unsafe public void RefreshOutputState()
+		{
+			int cou, outputs;
+
+			outputs = DOutHost.GetHost(mHost).GetOutputs();
+			for (cou = 0; cou < 8; cou++)
+				((Label)mHeadingCtrls.Controls[cou]).ImageIndex = cou + (((outputs >> cou) & 1) != 0 ? 8 : 0);
+
+			foreach (DOutConfigRow row in mCfgList.Controls)
+				row.ShowCheck(DOutHost.Matches(row.ConfigBits(), outputs));
+		}
+
+		unsafe private void ShowHelp(object sender, System.EventArgs e)
+		{
+			DOutHost.GetHost(mHost).ShowHelp();
+		}
+
+		/// <summary>
+		/// OK closes only when no row has an error, and then hands the named configurations to the
+		/// host (the add row is the one left without a name). Any other close hands nothing.
+		/// </summary>
+		unsafe private void OnClosing(object sender, FormClosingEventArgs e)
+		{
+			System.Collections.Generic.List<String> names = new System.Collections.Generic.List<String>();
+			System.Collections.Generic.List<int> bits = new System.Collections.Generic.List<int>();
+			System.Collections.Generic.List<bool> onToolbar = new System.Collections.Generic.List<bool>();
+
+			if (DialogResult != DialogResult.OK)
+				return;
+
+			foreach (DOutConfigRow row in mCfgList.Controls)
+			{
+				if (row.HasError())
+				{
+					e.Cancel = true;
+					MessageBox.Show(this, row.GetError(), Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					row.SetNameFocus();
+					return;
+				}
+				if (row.ConfigName().Length > 0)
+				{
+					names.Add(row.ConfigName());
+					bits.Add(row.ConfigBits());
+					onToolbar.Add(row.OnToolbar());
+				}
+			}
+			DOutHost.GetHost(mHost).SaveConfigurations(names.ToArray(), bits.ToArray(), onToolbar.ToArray());
+		}
+
+		private void DisposeComponents()
+		{
+			if (components != null)
+				components.Dispose();
 		}
 
 		/// <summary>
