@@ -83,6 +83,67 @@ namespace SoftwareUpdate
 		ImageList mWideImageList;
 		IContainer components;
 
+		public unsafe ManagerForm(ManagerInterface* host, int lcid, [MarshalAs(UnmanagedType.U1)] bool allowSettings)
+		{
+			ManagedUtilities.ResourceStringLoader strings = new ManagedUtilities.ResourceStringLoader(lcid, kStringResource);
+			kDownloadPluralText = strings.LoadString("kDownloadPluralText");
+			kDownloadSingleText = strings.LoadString("kDownloadSingleText");
+			kUpdateText = strings.LoadString("kUpdateText");
+			kAppGroup = strings.LoadString("kAppGroup");
+			kExtGroup = strings.LoadString("kExtGroup");
+			kGeneralGroup = strings.LoadString("kGeneralGroup");
+			kCustomGroup = strings.LoadString("kCustomGroup");
+			kEnable = strings.LoadString("kEnable");
+			kDisable = strings.LoadString("kDisable");
+			kInstallDownload = strings.LoadString("kInstallDownload");
+			kUpdateDownload = strings.LoadString("kUpdateDownload");
+			kCancelDownload = strings.LoadString("kCancelDownload");
+			kQueuedDownload = strings.LoadString("kQueuedDownload");
+			kReaderDownload = strings.LoadString("kReaderDownload");
+			kEnableColumn = strings.LoadString("kEnableColumn");
+			kProductColumn = strings.LoadString("kProductColumn");
+			kDownloadColumn = strings.LoadString("kDownloadColumn");
+
+			mHost = host;
+			mAllowSettings = allowSettings;
+			mFirstBlankNav = true;
+			mSortAscend = true;
+			mCurrentColumn = ColumnIndex.kInvalidColumnIdx;
+			mMouseHover.mIndex = -1;
+			mMouseCapture.mIndex = -1;
+			mInfoCache = new Dictionary<Guid, ProductInfo>();
+
+			InitializeComponent();
+
+			mSchedule.Enabled = mAllowSettings;
+
+			IManagerHost manager = ManagerInterface.Get(mHost);
+
+			mGeneralGroup = new ListViewGroup(kGeneralGroup);
+			mCustomGroup = new ListViewGroup(kCustomGroup);
+			mCategoryList.Groups.Add(mGeneralGroup);
+			mCategoryList.Groups.Add(mCustomGroup);
+			foreach (string category in manager.GetCategories(false))
+			{
+				mCategoryList.Items.Add(new ListViewItem(category, mGeneralGroup));
+			}
+			foreach (string category in manager.GetCategories(true))
+			{
+				mCategoryList.Items.Add(new ListViewItem(category, mCustomGroup));
+			}
+
+			mAppGroup = new ListViewGroup(kAppGroup);
+			mExtGroup = new ListViewGroup(kExtGroup);
+			mProductList.Groups.Add(mAppGroup);
+			mProductList.Groups.Add(mExtGroup);
+			foreach (ProductInfo product in manager.GetProducts())
+			{
+				mInfoCache[product.mId] = product;
+			}
+
+			UpdateProducts(true);
+		}
+
 		#region Testing interface
 
 		public int Testing_GetNumberDisplayedProducts()
@@ -298,6 +359,91 @@ namespace SoftwareUpdate
 			}
 
 			return Guid.Empty;
+		}
+
+		// Refills the product list from the cache: by the selected category, clearing the search
+		// text, or by the search text over all categories, clearing the category selection.
+		protected void UpdateProducts(bool byCategory)
+		{
+			string category = null;
+
+			if (byCategory)
+			{
+				mSearch.Text = "";
+				if (mCategoryList.SelectedItems.Count > 0)
+				{
+					category = mCategoryList.SelectedItems[0].Text;
+				}
+			}
+			else
+			{
+				mCategoryList.SelectedItems.Clear();
+			}
+
+			mProductList.BeginUpdate();
+			mProductList.Items.Clear();
+			foreach (ProductInfo product in mInfoCache.Values)
+			{
+				if ((category != null && product.mCategory != category) ||
+					product.mName.IndexOf(mSearch.Text, StringComparison.CurrentCultureIgnoreCase) < 0)
+				{
+					continue;
+				}
+
+				ListViewItem item = new ListViewItem("", product.mHasEnable ? mExtGroup : mAppGroup);
+				item.SubItems[0].Name = kEnableColumn;
+				item.SubItems.Add(product.mName).Name = kProductColumn;
+				item.SubItems.Add("").Name = kDownloadColumn;
+				item.Tag = product;
+				mProductList.Items.Add(item);
+			}
+			mProductList.EndUpdate();
+
+			UpdateProductInfo();
+		}
+
+		// Shows the selected product's description page; the host is asked for it once and the
+		// page is kept with the product in the cache.
+		protected unsafe void UpdateProductInfo()
+		{
+			string page = "";
+			Guid id = GetSelectedProduct();
+
+			if (id != Guid.Empty)
+			{
+				ProductInfo product = mInfoCache[id];
+				if (product.mPage == null)
+				{
+					product.mPage = ManagerInterface.Get(mHost).GetProductPage(id);
+				}
+				page = product.mPage;
+			}
+
+			mProductInfo.DocumentText = page;
+		}
+
+		protected unsafe void TransferEnableProducts()
+		{
+			IManagerHost manager = ManagerInterface.Get(mHost);
+			foreach (ProductInfo product in mInfoCache.Values)
+			{
+				if (product.mHasEnable)
+				{
+					manager.EnableProduct(product.mId, product.mCheckEnable);
+				}
+			}
+		}
+
+		protected unsafe void TransferDownloadProducts()
+		{
+			IManagerHost manager = ManagerInterface.Get(mHost);
+			foreach (ProductInfo product in mInfoCache.Values)
+			{
+				if (product.mHasDownload && product.mCheckDownload)
+				{
+					manager.DownloadProduct(product.mId);
+				}
+			}
 		}
 
 		private void DisposeComponents()
@@ -886,7 +1032,7 @@ this.SuspendLayout();
 			imageRect.X = textRect.Right + 1;
             imageRect.Y = (textRect.Height - imageRect.Height) / 2;
             localTopLeft.X = textRect.Left;
-			localTopLeft.Y = textRect.Height / 2;
+			localTopLeft.Y = textRect.Top + (textRect.Height - this.Font.Height) / 2;
 
 			e.DrawBackground();
 
@@ -1066,6 +1212,56 @@ this.SuspendLayout();
 		}
 
 		// product list
+		private void ProductList_MouseMove(object sender,
+			MouseEventArgs e)
+		{
+			ProductInfo product = null;
+
+			ProductState newState = new ProductState();
+			newState.mIndex = -1;
+			newState.mEnable = false;
+			newState.mDownload = false;
+
+			ListViewHitTestInfo info = mProductList.HitTest(e.Location);
+			if ((info != null) && (info.Item != null) && (info.SubItem != null) && (info.Item.Tag != null))
+			{
+				product = (ProductInfo)(info.Item.Tag);
+				newState.mIndex = info.Item.Index;
+				newState.mEnable = (info.SubItem.Name == kEnableColumn && product.mHasEnable &&
+					product.mEnableBtnRect.Contains(e.Location));
+				newState.mDownload = (info.SubItem.Name == kDownloadColumn && product.mHasDownload &&
+					product.mDownloadBtnRect.Contains(e.Location));
+			}
+
+			if ((newState.mIndex == mMouseHover.mIndex) && (newState.mEnable == mMouseHover.mEnable) &&
+				(newState.mDownload == mMouseHover.mDownload))
+			{
+				return;
+			}
+
+			// repaint the button that was hot and the one that becomes hot
+			if (mMouseHover.IsStateSet() && (mMouseHover.mIndex < mProductList.Items.Count))
+			{
+				ProductInfo oldProduct = (ProductInfo)(mProductList.Items[mMouseHover.mIndex].Tag);
+				if (oldProduct != null)
+				{
+					if (mMouseHover.mEnable)
+						mProductList.Invalidate(oldProduct.mEnableBtnRect);
+
+					if (mMouseHover.mDownload)
+						mProductList.Invalidate(oldProduct.mDownloadBtnRect);
+				}
+			}
+			if (newState.mEnable)
+				mProductList.Invalidate(product.mEnableBtnRect);
+
+			if (newState.mDownload)
+				mProductList.Invalidate(product.mDownloadBtnRect);
+
+			mMouseHover = newState;
+		}
+
+		// product list
 		private void ProductList_MouseEnter(object sender, EventArgs e)
 		{
 
@@ -1208,9 +1404,45 @@ this.SuspendLayout();
 		}
 
 		// search edit
+		private void SearchEdit_TextChanged(object sender, EventArgs e)
+		{
+			if (mSuppressSearchCategoryInteraction == true)
+			{
+				return;
+			}
+
+			mSuppressSearchCategoryInteraction = true;
+
+			UpdateProducts(false);
+
+			mSuppressSearchCategoryInteraction = false;
+		}
+
+		// search edit
 		private void SearchEdit_MouseEnter(object sender, EventArgs e)
 		{
 
+		}
+
+		// schedule button
+		private unsafe void Schedule_Click(object sender, EventArgs e)
+		{
+			if (mAllowSettings)
+			{
+				ManagerInterface.Get(mHost).ShowScheduleSettings();
+			}
+		}
+
+		// update button
+		private unsafe void Update_Click(object sender, EventArgs e)
+		{
+			mUpdateLabel.Text = String.Format(kUpdateText, ManagerInterface.Get(mHost).CheckForUpdates());
+		}
+
+		// help button
+		private unsafe void Help_Click(object sender, EventArgs e)
+		{
+			ManagerInterface.Get(mHost).ShowHelp();
 		}
 
 		// ok button
