@@ -23,11 +23,11 @@ internal partial class Module1
 	[DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
 	public static extern int SendMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport("msvcrt.dll", EntryPoint = "free", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0, ulong p1);
 
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	[DllImport("msvcrt.dll", EntryPoint = "malloc", CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* @new(ulong p0);
 
@@ -348,5 +348,96 @@ internal partial class Module1
 	{
 		// The icon-title font follows the user's system font settings instead of a fixed face.
 		return SystemFonts.IconTitleFont;
+	}
+
+	/// <summary>
+	/// The DPI of the monitor the screen is on. Where MonitorFromPoint or GetDpiForMonitor is
+	/// missing, the answer comes from the screen's Graphics DPI.
+	/// </summary>
+	internal static unsafe void GetScreenDpi(Screen screen, DpiType dpiType, ref int dpiX, ref int dpiY)
+	{
+		int x = 0, y = 0;
+		try
+		{
+			// 2 is MONITOR_DEFAULTTONEAREST.
+			IntPtr monitor = MonitorFromPoint(new Point(screen.Bounds.Left + 1, screen.Bounds.Top + 1), 2u);
+			GetDpiForMonitor(monitor, dpiType, &x, &y);
+		}
+		catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+		{
+			using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+			{
+				x = (int)graphics.DpiX;
+				y = (int)graphics.DpiY;
+			}
+		}
+		dpiX = x;
+		dpiY = y;
+	}
+
+	// The host's generic folder icon.
+	internal static unsafe Icon eg(WCtrCallback* host, WCtrFolderIconType type, WCtrIconSize size)
+	{
+		return GetWCtrHost(host).GetFolderIcon(type, size);
+	}
+
+	// Where the host takes a folder's own icon from, or null.
+	internal static unsafe IconPath ee(WCtrCallback* host, string fullFolderPath, WCtrFolderIconType type, WCtrIconSize size)
+	{
+		return GetWCtrHost(host).GetFolderIconPath(fullFolderPath, type, size);
+	}
+
+	// The host's icon for a folder.
+	internal static unsafe Icon ef(WCtrCallback* host, string fullFolderPath, WCtrFolderIconType type, WCtrIconSize size)
+	{
+		return GetWCtrHost(host).GetSpecificFolderIcon(fullFolderPath, type, size);
+	}
+
+	/// <summary>
+	/// Fills a holder made by CreateGalleryPane: the folder-tree slot and the pane slot each get
+	/// their own handle to the pane.
+	/// </summary>
+	[SecuritySafeCritical]
+	internal static unsafe GalleryPaneHolder* ConstructGalleryPaneHolder(GalleryPaneHolder* holder, WelcomeCenterUI.GalleryPane pane)
+	{
+		*(long*)&holder->mFolderTree = ((IntPtr)GCHandle.Alloc(pane)).ToInt64();
+		*(long*)&holder->mPane = ((IntPtr)GCHandle.Alloc(null)).ToInt64();
+		AssignGalleryPane(&holder->mPane, pane);
+		return holder;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe WelcomeCenter.IADIWCtrManagedFolderTree GetFolderTree(WelcomeCenter.IADIWCtrFolderTree* e)
+	{
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
+		return (WelcomeCenter.IADIWCtrManagedFolderTree)handle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe IWCtrHost GetWCtrHost(WCtrCallback* e)
+	{
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
+		return (IWCtrHost)handle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe IWCtrPaneHost GetPaneHost(IWCtrPaneCallbackBase* e)
+	{
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
+		return (IWCtrPaneHost)handle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Gallery.IGalleryHost GetGalleryHost(Gallery.IGalleryCallbacks* e)
+	{
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
+		return (Gallery.IGalleryHost)handle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe MostRecentlyUsed.IMRUHost GetMRUHost(MostRecentlyUsed.IMRUCallbacks* e)
+	{
+		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
+		return (MostRecentlyUsed.IMRUHost)handle.Target;
 	}
 }

@@ -14,6 +14,14 @@ namespace Host
             Application.EnableVisualStyles();
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "update":
+                    return UpdateHost.Run(args);
+                case "digiout":
+                    return DigiOutHost.Run(args, false);
+                case "digiout-select":
+                    return DigiOutHost.Run(args, true);
+                case "welcome":
+                    return WelcomeHost.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Host.exe COMMAND ARGS (see README.md)");
                     return 2;

@@ -33,10 +33,10 @@ namespace EvvaLio
 
             Screen s = Screen.FromControl(this);
 
-            DpiHelper.GetDpiForMonitor(s, DpiType.Default, ref nDpiScreenX, ref nDpiScreenY);
+            Module1.GetScreenDpi(s, DpiType.Default, ref nDpiScreenX, ref nDpiScreenY);
             double dDpiScreenX = nDpiScreenX / 96f;
 
-            DpiHelper.GetDpiForMonitor(s, DpiType.Default, ref nDpiX, ref nDpiY);
+            Module1.GetScreenDpi(s, DpiType.Default, ref nDpiX, ref nDpiY);
             double dDpiY = nDpiY / 96f;
 
             RetVal = value;
@@ -132,9 +132,7 @@ namespace EvvaLio
                 float leftIndent = (float)clipBoundaries.Width / 2 - (float)(imageW / 2) - (float)paddingHoriz;
                 float topIndent = (float)clipBoundaries.Height / 2 - (float)(imageH / 2) - (float)paddingVert;
 
-                // The width and height arguments include the indent, so the drawn rectangle grows
-                // with the indent as well as with the image size.
-                RectangleF paintedRectangle = new RectangleF(leftIndent, topIndent, imageW + leftIndent, imageH + topIndent);
+                RectangleF paintedRectangle = new RectangleF(leftIndent, topIndent, imageW, imageH);
 
                 if (mGraphics != null)
                 {

@@ -184,7 +184,7 @@ namespace EvvaLio
                 bool hot = hotFlag != 0;
 
                 int dpiX = 0, dpiY = 0;
-                DpiHelper.GetDpiForMonitor(Screen.FromControl(this), DpiType.Effective, ref dpiX, ref dpiY);
+                Module1.GetScreenDpi(Screen.FromControl(this), DpiType.Effective, ref dpiX, ref dpiY);
                 // Scales relative to 96 DPI. At 144 DPI the factor is 1.5, so Padding.Top 8
                 // becomes 12. If the DPI stays 0, imageTop becomes 0, and the painter then falls
                 // back to its default padding.

@@ -117,11 +117,11 @@ namespace EvvaLio
                 int nDpiX = new int();
                 int nDpiY = new int();
                 Screen s = Screen.FromControl(this);
-                DpiHelper.GetDpiForMonitor(s, DpiType.Default, ref nDpiX, ref nDpiY);
+                Module1.GetScreenDpi(s, DpiType.Default, ref nDpiX, ref nDpiY);
                 double dDpiX = nDpiX / 96f;
 
                 Font FontDefault;
-                FontDefault = DpiHelper.GetDefaultFont();
+                FontDefault = Module1.GetDefaultFont();
 
                 float nNewFontSize;
 
@@ -220,9 +220,8 @@ namespace EvvaLio
             Rectangle tabRect = GetTabRect(index);
             Rectangle rect = e.ClipRectangle;
 
-            // Only tabs whose left edge is right of the clip's left edge are painted; a tab
-            // starting exactly at the clip edge is skipped.
-            if (tabRect.Left > rect.Left)
+            // Only tabs that overlap the clip rectangle are painted.
+            if (tabRect.IntersectsWith(rect))
             {
                 // The fill path and the border path differ only for unselected tabs after the
                 // first, which get a left edge only in the fill path.

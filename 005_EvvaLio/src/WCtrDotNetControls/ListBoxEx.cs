@@ -44,7 +44,7 @@ namespace WCtrDotNetControls
 			try
 			{
 				InitializeComponent();
-				Font = WCtrDotNetControls.Module1.GetDefaultFont();
+				Font = Module1.GetDefaultFont();
 			}
 			catch(Exception)
 			{
@@ -107,6 +107,8 @@ namespace WCtrDotNetControls
 			// to either one do not reach items that are already in the list.
 			lbi.TextFont = Font;
 			lbi.ItemType = ItemType;
+			// Rows are as tall as the item lays itself out (its Bounds height).
+			ItemHeight = ((Size)lbi.Bounds).Height;
 
 			BeginUpdate();
 			// The cache is filled before Items.Add, so any draw triggered by the add already finds

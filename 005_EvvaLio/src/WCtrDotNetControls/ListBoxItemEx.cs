@@ -234,7 +234,7 @@ namespace WCtrDotNetControls
                 mItemType = value;
 
                 int nWidth = 0, nHeight = 0;
-                Module1.ec(Screen.PrimaryScreen, DpiType.Effective, ref nWidth, ref nHeight);
+                Module1.GetScreenDpi(Screen.PrimaryScreen, DpiType.Effective, ref nWidth, ref nHeight);
                 // Scale comes from the vertical effective DPI of the primary screen only; at 144
                 // DPI the scale is 1.5, giving button height 33 and item height 82.
                 float dblScale = nHeight / 96f;
@@ -387,9 +387,9 @@ namespace WCtrDotNetControls
 
             Font defaultFont = Module1.GetDefaultFont();
             int nWidth = 0, nHeight = 0;
-            Module1.ec(Screen.PrimaryScreen, DpiType.Effective, ref nWidth, ref nHeight);
+            Module1.GetScreenDpi(Screen.PrimaryScreen, DpiType.Effective, ref nWidth, ref nHeight);
             int nWidth2 = 0, nHeight2 = 0;
-            Module1.ec(Screen.PrimaryScreen, DpiType.Effective, ref nWidth2, ref nHeight2);
+            Module1.GetScreenDpi(Screen.PrimaryScreen, DpiType.Effective, ref nWidth2, ref nHeight2);
             float num = nWidth / 96f;
             var num2 = nHeight2 / 96f;
             var num3 = defaultFont.Size;

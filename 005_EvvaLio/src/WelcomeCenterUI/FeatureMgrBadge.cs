@@ -154,6 +154,11 @@ namespace WelcomeCenterUI
         }
         #endregion
 
+        unsafe private void FeatureMgrLinkLabel_Click(object sender, EventArgs e)
+        {
+            Module1.GetWCtrHost(mHost).ShowFeatureManager();
+        }
+
         // Everybody needs border
         private void FeatureMgrBadge_Paint(object sender, PaintEventArgs e)
         {

@@ -18,6 +18,78 @@ namespace WelcomeCenterUI
     public partial class GalleryPane : UserControl, IADIWCtrManagedPanelBase, IADIWCtrManagedFolderTree
     {
         /// <summary>
+        /// Keeps the host's three callback pointers, loads the string table in the host's
+        /// language and builds the live controls in place of the designer's templates. The tabs
+        /// and the tree are loaded by RefreshAll.
+        /// </summary>
+        public unsafe GalleryPane(IWCtrPaneCallbackBase* baseCallbacks, Gallery.IGalleryCallbacks* galleryCallbacks, WCtrCallback* wCtrCallbacks)
+        {
+            this.mBaseCallback = baseCallbacks;
+            this.mGalleryCallback = galleryCallbacks;
+            this.mWCtrCallbacks = wCtrCallbacks;
+            this.mCurrentFolderIds = new string[0];
+            this.mSuppressSelectTab = false;
+            InitializeStrings(Module1.GetWCtrHost(wCtrCallbacks).GetLCID());
+            this.InitializeComponent();
+            this.SetupTabControl();
+            this.SetupItemListControl();
+            this.SetupTabAddFolderControl();
+            // The "+" tab sits at the right end of the tab strip; a click or a key on it adds a
+            // folder tab.
+            this.mTabAddFolderControl = new WCtrTabControl();
+            this.mTabAddFolderControl.Name = "mTabAddFolderControl";
+            this.mTabAddFolderControl.ItemSize = this.mTabControl.ItemSize;
+            this.mTabAddFolderControl.Padding = this.mTabControl.Padding;
+            this.mTabAddFolderControl.Location = new Point(this.mTabControl.Right, this.mTabControl.Top);
+            this.mTabAddFolderControl.Size = new Size(this.Width - this.mTabControl.Right, this.mTabControl.Height);
+            this.mTabAddFolderControl.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.mTabAddFolderControl.ShowToolTips = true;
+            this.mTabAddFolderControl.TabStop = false;
+            this.mTabAddFolderControl.Cursor = Cursors.Hand;
+            this.mTabAddFolderControl.AddTab(new TabSettings(0, kAddFolderTabTitle, TabType.TabCustomGallery, kAddTabBtn_Tooltip));
+            this.mTabAddFolderControl.MouseDown += new MouseEventHandler(this.mTabAddFolderControl_MouseDown);
+            this.mTabAddFolderControl.KeyUp += new KeyEventHandler(this.mTabAddFolderControl_KeyUp);
+            this.Controls.Add(this.mTabAddFolderControl);
+            this.FixupFontsForHighResScaling();
+            this.SetupBackgroundImages();
+            this.SetupKnownFileIconOverrides();
+            this.SetupUACShieldControl();
+            this.PopulateFolderImageList();
+        }
+
+        private static void InitializeStrings(int lcid)
+        {
+            ManagedUtilities.ResourceStringLoader loader = new ManagedUtilities.ResourceStringLoader(lcid, kStringResource);
+            kMnuShowInExplorer = loader.LoadString("kMnuShowInExplorer");
+            kMnuShowUserGalleryInExplorer = loader.LoadString("kMnuShowUserGalleryInExplorer");
+            kMnuShowSysGalleryInExplorer = loader.LoadString("kMnuShowSysGalleryInExplorer");
+            kMnuShowContainingFolderInExplorer = loader.LoadString("kMnuShowContainingFolderInExplorer");
+            kMnuShowFolderInExplorer = loader.LoadString("kMnuShowFolderInExplorer");
+            kMnuOpenFile = loader.LoadString("kMnuOpenFile");
+            kMnuOpenFolder = loader.LoadString("kMnuOpenFolder");
+            kMnuCopyUrl = loader.LoadString("kMnuCopyUrl");
+            kMnuAddFolder = loader.LoadString("kMnuAddFolder");
+            kMnuRemoveFolder = loader.LoadString("kMnuRemoveFolder");
+            kMnuRenameTab = loader.LoadString("kMnuRenameTab");
+            kConfirmRemoveFolderMsg = loader.LoadString("kConfirmRemoveFolderMsg");
+            kBrowseForFolderDlgTitle = loader.LoadString("kBrowseForFolderDlgTitle");
+            kBrowseForFolderDlgDescription = loader.LoadString("kBrowseForFolderDlgDescription");
+            kAddFolder_CantAddWatcher = loader.LoadString("kAddFolder_CantAddWatcher");
+            kAddFolder_IsASubfolder = loader.LoadString("kAddFolder_IsASubfolder");
+            kAddFolder_IsAParentfolder = loader.LoadString("kAddFolder_IsAParentfolder");
+            kAddFolder_FolderIsATab = loader.LoadString("kAddFolder_FolderIsATab");
+            kAddFolder_DoesNotExist = loader.LoadString("kAddFolder_DoesNotExist");
+            kAddFolder_SystemFolder = loader.LoadString("kAddFolder_SystemFolder");
+            kAddFolder_HiddenFolder = loader.LoadString("kAddFolder_HiddenFolder");
+            kAddFolder_IsDriveRoot = loader.LoadString("kAddFolder_IsDriveRoot");
+            kAddFolder_IsOnCDROM = loader.LoadString("kAddFolder_IsOnCDROM");
+            kAddFolder_UserProfileFolder = loader.LoadString("kAddFolder_UserProfileFolder");
+            kAddFolder_DesktopFolder = loader.LoadString("kAddFolder_DesktopFolder");
+            kAddTabBtn_Tooltip = loader.LoadString("kAddTabBtn_Tooltip");
+            kLCExpFileExtension = loader.LoadString("kLCExpFileExtension");
+        }
+
+        /// <summary>
         /// Reloads the tabs and the banner, then empties the folder tree. The tree is rebuilt for
         /// the selected tab unless tab selection is being suppressed, and a missing selection (-1)
         /// falls back to tab 0.
@@ -152,11 +224,11 @@ namespace WelcomeCenterUI
             this.SuspendLayout();
             int dpiX = 0;
             int unusedDpiY = 0;
-            Module1.ec(Screen.FromControl(this), DpiType.Effective, ref dpiX, ref unusedDpiY);
+            Module1.GetScreenDpi(Screen.FromControl(this), DpiType.Effective, ref dpiX, ref unusedDpiY);
             float scaleX = ((float)dpiX) / 96f;
             int f = 0;
             int num2 = 0;
-            Module1.ec(Screen.FromControl(this), DpiType.Effective, ref f, ref num2);
+            Module1.GetScreenDpi(Screen.FromControl(this), DpiType.Effective, ref f, ref num2);
             // The vertical scale comes from the Y DPI, and the horizontal padding uses the X DPI.
             // At 144 DPI the scale is 1.5, so num4 = (int)(1.5*2*2) = 6 pixels of extra height and
             // vertical padding.
@@ -235,7 +307,7 @@ namespace WelcomeCenterUI
 
         private void LoadFolderTree(int tabId)
         {
-            this.PopulateTree();
+            this.PopulateTree(tabId);
         }
 
         /// <summary>
@@ -331,7 +403,7 @@ namespace WelcomeCenterUI
             }
             int num = 0;
             int num2 = 0;
-            Module1.ec(Screen.FromControl(this), DpiType.Effective, ref num, ref num2);
+            Module1.GetScreenDpi(Screen.FromControl(this), DpiType.Effective, ref num, ref num2);
             float num3 = ((float)num) / 96f;
             this.mFolderImageList.ImageSize = new Size((int)(num3 * 16.0), (int)(num3 * 16.0));
         }
@@ -603,8 +675,8 @@ namespace WelcomeCenterUI
         }
 
         /// <summary>
-        /// Finds a node by walking the tree one path segment at a time, using the platform
-        /// directory separator and ignoring case. An empty path gives the first root node, or null
+        /// Finds a node by walking the tree one path segment at a time, using the tree's path
+        /// separator and ignoring case. An empty path gives the first root node, or null
         /// when the tree is empty. When a segment does not match, the deepest node matched so far
         /// is returned, which is null if the first segment fails.
         /// </summary>
@@ -614,7 +686,7 @@ namespace WelcomeCenterUI
             {
                 return ((this.mFolderTree.Nodes.Count > 0) ? this.mFolderTree.Nodes[0] : null);
             }
-            string[] strArray = path.Split(new char[] { System.IO.Path.DirectorySeparatorChar });
+            string[] strArray = path.Split(new string[] { this.mFolderTree.PathSeparator }, StringSplitOptions.None);
             TreeNode node = null;
             TreeNodeCollection nodes = this.mFolderTree.Nodes;
             foreach (string str in strArray)
@@ -835,6 +907,472 @@ namespace WelcomeCenterUI
         private void mBtnAddTab_Click(object sender, EventArgs e)
         {
             this.AddCustomFolder();
+        }
+
+        /// <summary>
+        /// Reloads the tabs from the host: system tabs first, then the custom folders, each keyed
+        /// by its index. The selection stays on its index where that still exists, and the tab
+        /// change this causes loads no tree.
+        /// </summary>
+        private unsafe void LoadTabs()
+        {
+            Gallery.IGalleryHost host = Module1.GetGalleryHost(this.mGalleryCallback);
+            int selected = this.mTabControl.SelectedIndex;
+            bool suppress = this.mSuppressSelectTab;
+            this.mSuppressSelectTab = true;
+            this.mTabControl.TabPages.Clear();
+            int count = host.GetTabCount();
+            for (int i = 0; i < count; i++)
+            {
+                this.mTabControl.AddTab(new TabSettings(i, host.GetTabName(i), host.GetTabType(i), host.GetTabFolder(i)));
+            }
+            if (this.mCurrentFolderIds.Length < count)
+            {
+                Array.Resize(ref this.mCurrentFolderIds, count);
+            }
+            if (selected >= count)
+            {
+                selected = count - 1;
+            }
+            if (selected >= 0)
+            {
+                this.mTabControl.SelectedIndex = selected;
+            }
+            this.mSuppressSelectTab = suppress;
+        }
+
+        /// <summary>
+        /// Fits the banner's title and description to the banner's width and empties them until a
+        /// folder is shown.
+        /// </summary>
+        private void LayoutNodeBanner()
+        {
+            int width = this.mFolderMetaPnl.Width - (2 * this.mFolderMetaDataTitle.Left);
+            this.mFolderMetaDataTitle.Width = width;
+            this.mFolderMetaDataText.Width = width;
+            this.mFolderMetaDataTitle.Text = string.Empty;
+            this.mFolderMetaDataText.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Empties the tree and asks the host for the tab's folder XML, which comes back through
+        /// FolderXmlArrived. The tree's Tag records the tab, so only that tab's answer is taken.
+        /// </summary>
+        private unsafe void PopulateTree(int tabId)
+        {
+            this.mFolderTree.Nodes.Clear();
+            this.mFolderTree.Tag = tabId;
+            this.mItemList.ClearAllItems();
+            this.Cursor = Cursors.WaitCursor;
+            Module1.GetGalleryHost(this.mGalleryCallback).RequestFolderXml(tabId);
+        }
+
+        /// <summary>
+        /// Shows the tab's current folder: its node is selected (found by its fullPath key or its
+        /// path in the tree, else the first node), and a tab without a tree shows the folder
+        /// directly.
+        /// </summary>
+        private void SetCurrentFolderItem(int tabId)
+        {
+            string folderId = this.mCurrentFolderIds[tabId];
+            if (this.mFolderTree.Nodes.Count == 0)
+            {
+                if (folderId != null)
+                {
+                    this.DisplayFolder(folderId);
+                }
+                return;
+            }
+            TreeNode node = null;
+            if (folderId != null)
+            {
+                TreeNode[] found = this.mFolderTree.Nodes.Find(folderId, true);
+                node = (found.Length > 0) ? found[0] : this.TreeNodeFromPath(folderId);
+            }
+            if (node == null)
+            {
+                node = this.mFolderTree.Nodes[0];
+            }
+            if (this.mFolderTree.SelectedNode == node)
+            {
+                // Selecting the node already selected raises no AfterSelect.
+                this.mCurrentFolderIds[tabId] = node.FullPath;
+                this.DisplayFolder(node.FullPath);
+            }
+            else
+            {
+                this.mFolderTree.SelectedNode = node;
+            }
+        }
+
+        /// <summary>
+        /// Applies a folder element's attributes to its node: the name as its text, the fullPath
+        /// as its key, bold text and the host's closed-folder icon. "selected" makes the folder
+        /// the tab's current one unless the user chose another, and "showExpanded" queues the node
+        /// for expanding once the tree is built.
+        /// </summary>
+        private void ConfigureTreeNode(XmlNode xNode, TreeNode node, int tabId, ArrayList expandNodes)
+        {
+            XmlNodeAttributeData data = new XmlNodeAttributeData();
+            this.GetNodeAttributeData(data, xNode);
+            if (data.mName != null)
+            {
+                node.Text = data.mName;
+            }
+            if (data.mFullPath != null)
+            {
+                node.Name = data.mFullPath;
+            }
+            if (data.mShowBold)
+            {
+                node.NodeFont = new Font(this.mFolderTree.Font, FontStyle.Bold);
+            }
+            this.SetFolderNodeIcon(node, WCtrFolderIconType.Closed);
+            if (data.mShowInitially && (data.mFullPath != null) && (this.mCurrentFolderIds[tabId] == null))
+            {
+                this.mCurrentFolderIds[tabId] = data.mFullPath;
+            }
+            if (data.mShowExpanded && !expandNodes.Contains(node))
+            {
+                expandNodes.Add(node);
+            }
+        }
+
+        /// <summary>
+        /// Gives a node the host's own icon for its folder, kept in the image list under its
+        /// IconPath key, or else the generic closed (0) or open (1) folder image.
+        /// </summary>
+        private void SetFolderNodeIcon(TreeNode node, WCtrFolderIconType icnType)
+        {
+            string key = null;
+            Icon icon = null;
+            if (node.Name.Length > 0)
+            {
+                icon = this.GetSpecificFolderIcon(node.Name, icnType, WCtrIconSize.WCTR_ICON_SIZE_DEFAULT, ref key);
+            }
+            if ((icon != null) && (key != null))
+            {
+                if (!this.mFolderImageList.Images.ContainsKey(key))
+                {
+                    this.mFolderImageList.Images.Add(key, icon);
+                }
+                node.ImageKey = key;
+                node.SelectedImageKey = key;
+            }
+            else
+            {
+                node.ImageIndex = (int)icnType;
+                node.SelectedImageIndex = (int)icnType;
+            }
+        }
+
+        private Icon GetUACShieldIcon()
+        {
+            // The system's shield at the small-icon size.
+            return new Icon(SystemIcons.Shield, SystemInformation.SmallIconSize);
+        }
+
+        /// <summary>
+        /// Shows the folder's name (the node's text, or the tab's name where no node matches) and
+        /// the host's description of the folder in the banner.
+        /// </summary>
+        private unsafe void ShowNodeMetaDataString(string path, string nodeBannerStr)
+        {
+            int tabId = Convert.ToInt32(this.mFolderTree.Tag);
+            if ((nodeBannerStr == null) && (tabId < this.mTabControl.TabCount))
+            {
+                nodeBannerStr = this.mTabControl.TabPages[tabId].Text;
+            }
+            string text = Module1.GetGalleryHost(this.mGalleryCallback).GetFolderDescription(tabId, path);
+            this.mFolderMetaDataTitle.Text = nodeBannerStr;
+            this.mFolderMetaDataText.Text = text;
+            this.mToolTip.SetToolTip(this.mFolderMetaDataText, text);
+        }
+
+        /// <summary>
+        /// Lists the folder's items, sorted by title: the host's icon, or the known file icon
+        /// for the extension, the title without extension and the host's description. Each item's
+        /// ListBoxItemInfo keeps its file.
+        /// </summary>
+        private unsafe void SetupItemsList(string path)
+        {
+            Gallery.IGalleryHost host = Module1.GetGalleryHost(this.mGalleryCallback);
+            string[] files = host.GetFolderItems(Convert.ToInt32(this.mFolderTree.Tag), path);
+            ArrayList items = new ArrayList();
+            for (int i = 0; i < files.Length; i++)
+            {
+                string file = files[i];
+                Image glyph = (Image)this.mFileIconOverrides[Path.GetExtension(file).ToLower() + "-large"];
+                if (glyph == null)
+                {
+                    Icon icon = host.GetItemIcon(file);
+                    glyph = (icon != null) ? icon.ToBitmap() : null;
+                }
+                ListBoxItemEx item = new ListBoxItemEx(glyph, Path.GetFileNameWithoutExtension(file), host.GetItemDescription(file), new ListBoxItemInfo(i, file, false, false, false));
+                item.ToolTipText = file;
+                items.Add(item);
+            }
+            items.Sort(new ListBoxItemTitleComparer());
+            this.mItemList.BeginUpdate();
+            this.mItemList.ClearAllItems();
+            this.mItemList.AddRange(items);
+            this.mItemList.EndUpdate();
+        }
+
+        private void SetNodeBannerBackground(string path)
+        {
+            Image image = this.GetDefaultNodeBannerBkgnd();
+            if (image != null)
+            {
+                this.mFolderMetaPnl.BackgroundImage = image;
+                this.mFolderMetaPnl.BackgroundImageLayout = ImageLayout.Stretch;
+            }
+        }
+
+        // The file of the selected item, or null when none is selected.
+        private string GetSelectedListItemPath()
+        {
+            ListBoxItemEx item = this.mItemList.GetItemAt(this.mItemList.SelectedIndex);
+            ListBoxItemInfo info = (item != null) ? (item.Tag as ListBoxItemInfo) : null;
+            return (info != null) ? info.mRelPath : null;
+        }
+
+        private unsafe void OpenCurrentlySelectedListItem(bool clone)
+        {
+            string file = this.GetSelectedListItemPath();
+            if (file != null)
+            {
+                Module1.GetGalleryHost(this.mGalleryCallback).OpenItem(file, clone);
+            }
+        }
+
+        private unsafe void OpenPlaybackFileListItem()
+        {
+            string file = this.GetSelectedListItemPath();
+            if (file != null)
+            {
+                Module1.GetGalleryHost(this.mGalleryCallback).OpenPlaybackSource(file);
+            }
+        }
+
+        private unsafe void CopyUrlForSelectedListItem()
+        {
+            string file = this.GetSelectedListItemPath();
+            if (file != null)
+            {
+                string url = Module1.GetGalleryHost(this.mGalleryCallback).GetItemUrl(file);
+                if (!string.IsNullOrEmpty(url))
+                {
+                    Clipboard.SetText(url);
+                }
+            }
+        }
+
+        private unsafe void mShowContainingFolderInExplorerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string file = this.GetSelectedListItemPath();
+            if (file != null)
+            {
+                Module1.GetGalleryHost(this.mGalleryCallback).ShowFolder(Path.GetDirectoryName(file));
+            }
+        }
+
+        /// <summary>
+        /// Fits the item menu to the item under the pointer before it opens: nothing is enabled
+        /// off the items, and clone and playback only for the program's own documents.
+        /// </summary>
+        private void mItemList_MouseDown(object sender, MouseEventArgs e)
+        {
+            ListBoxItemEx item = this.mItemList.GetItemAt(e.Location);
+            ListBoxItemInfo info = (item != null) ? (item.Tag as ListBoxItemInfo) : null;
+            bool isItem = info != null;
+            bool isDocument = isItem && (string.Compare(Path.GetExtension(info.mRelPath), kLCExpFileExtension, true) == 0);
+            this.mOpenFileToolStripMenuItem.Text = (isItem && info.mIsFolder) ? kMnuOpenFolder : kMnuOpenFile;
+            this.mCopyUrlToolStripMenuItem.Text = kMnuCopyUrl;
+            this.mShowContainingFolderInExplorerToolStripMenuItem.Text = kMnuShowContainingFolderInExplorer;
+            this.mOpenFileToolStripMenuItem.Enabled = isItem;
+            this.mCopyUrlToolStripMenuItem.Enabled = isItem;
+            this.mShowContainingFolderInExplorerToolStripMenuItem.Enabled = isItem;
+            this.mCloneDocumentSettingsToolStripMenuItem.Enabled = isDocument;
+            this.mUseAsSourceForPlaybackFileToolStripMenuItem.Enabled = isDocument;
+        }
+
+        private void mTabControl_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (!this.mSuppressSelectTab && (this.mTabControl.SelectedIndex >= 0))
+            {
+                this.LoadFolderTree(this.mTabControl.SelectedIndex);
+            }
+        }
+
+        /// <summary>
+        /// Points the tab menu at the tab under the mouse: each item's Tag takes that tab's index
+        /// (-1 off the tabs), which the menu handlers parse. Only a custom tab can be removed.
+        /// </summary>
+        private void mTabControl_MouseDown(object sender, MouseEventArgs e)
+        {
+            int index = this.mTabControl.GetTabAtPoint(e.Location);
+            string tag = Convert.ToString(index);
+            this.mExploreToolStripMenuItem.Tag = tag;
+            this.mRemoveFolderToolStripMenuItem.Tag = tag;
+            this.mRenameFolderToolStripMenuItem.Tag = tag;
+            this.mExploreRootFolderToolStripMenuItem.Tag = tag;
+            TabType tabType = TabType.TabSystem;
+            bool isCustom = (index >= 0) && this.mTabControl.GetTabType(index, ref tabType) && (tabType == TabType.TabCustomGallery);
+            this.mExploreToolStripMenuItem.Text = kMnuShowFolderInExplorer;
+            this.mRemoveFolderToolStripMenuItem.Text = kMnuRemoveFolder;
+            this.mRenameFolderToolStripMenuItem.Text = kMnuRenameTab;
+            this.mAddFolderToolStripMenuItem.Text = kMnuAddFolder;
+            this.mExploreRootFolderToolStripMenuItem.Text = isCustom ? kMnuShowUserGalleryInExplorer : kMnuShowSysGalleryInExplorer;
+            this.mExploreToolStripMenuItem.Enabled = index >= 0;
+            this.mRenameFolderToolStripMenuItem.Enabled = index >= 0;
+            this.mExploreRootFolderToolStripMenuItem.Enabled = index >= 0;
+            this.mRemoveFolderToolStripMenuItem.Enabled = isCustom;
+        }
+
+        private void mFolderTree_AfterExpand(object sender, TreeViewEventArgs e)
+        {
+            this.SetFolderNodeIcon(e.Node, WCtrFolderIconType.Open);
+        }
+
+        private void mFolderTree_AfterCollapse(object sender, TreeViewEventArgs e)
+        {
+            this.SetFolderNodeIcon(e.Node, WCtrFolderIconType.Closed);
+        }
+
+        /// <summary>
+        /// Shows the folder of the tab the menu was opened on (the selected tab for a Tag of -1),
+        /// or with root the folder that holds that tab's gallery.
+        /// </summary>
+        private unsafe void HandleManageTabCommand(object sender, bool root)
+        {
+            int index = -1;
+            if (sender is ToolStripMenuItem)
+            {
+                index = Convert.ToInt32(((ToolStripMenuItem)sender).Tag);
+            }
+            if (index < 0)
+            {
+                index = this.mTabControl.SelectedIndex;
+            }
+            if (index >= 0)
+            {
+                Gallery.IGalleryHost host = Module1.GetGalleryHost(this.mGalleryCallback);
+                host.ShowFolder(root ? host.GetTabRootFolder(index) : host.GetTabFolder(index));
+            }
+        }
+
+        /// <summary>
+        /// Renames the tab the menu was opened on (its Tag, as for remove) through
+        /// GalleryRenameTabDlg; the host keeps the new name.
+        /// </summary>
+        private unsafe void mRenameFolderToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            int index = this.mTabControl.SelectedIndex;
+            if (sender is ToolStripMenuItem)
+            {
+                index = int.Parse(((ToolStripMenuItem)sender).Tag.ToString());
+            }
+            if ((index < 0) || (index >= this.mTabControl.TabCount))
+            {
+                return;
+            }
+            TabPage page = this.mTabControl.TabPages[index];
+            using (GalleryRenameTabDlg dlg = new GalleryRenameTabDlg(Module1.GetWCtrHost(this.mWCtrCallbacks).GetLCID()))
+            {
+                dlg.PassedValue = page.Text;
+                if ((dlg.ShowDialog(this) == DialogResult.OK) && (dlg.PassedValue != page.Text))
+                {
+                    if (Module1.GetGalleryHost(this.mGalleryCallback).RenameTab(index, dlg.PassedValue))
+                    {
+                        page.Text = dlg.PassedValue;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks for a folder and hands it to the host as a custom tab named after the folder; a
+        /// name already on a tab gets a number, as in "Samples (2)". A folder the host refuses is
+        /// reported with the matching kAddFolder_* message; an added one becomes the selected tab.
+        /// </summary>
+        private unsafe void AddCustomFolder()
+        {
+            string path;
+            using (FolderBrowserDialog dlg = new FolderBrowserDialog())
+            {
+                dlg.Description = kBrowseForFolderDlgDescription;
+                dlg.ShowNewFolderButton = false;
+                dlg.SelectedPath = mCachedAddFolderPath;
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                {
+                    return;
+                }
+                path = dlg.SelectedPath;
+            }
+            mCachedAddFolderPath = path;
+            string name = Path.GetFileName(path.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
+            if (name.Length == 0)
+            {
+                name = path;
+            }
+            string tabName = name;
+            for (int n = 2; !this.IsFolderNameUnique(tabName); n++)
+            {
+                tabName = string.Format("{0} ({1})", name, n);
+            }
+            Gallery.AddFolderResult result = Module1.GetGalleryHost(this.mGalleryCallback).AddCustomFolder(path, tabName);
+            if (result != Gallery.AddFolderResult.Added)
+            {
+                string[] messages = new string[] { null, kAddFolder_CantAddWatcher, kAddFolder_IsASubfolder, kAddFolder_IsAParentfolder, kAddFolder_FolderIsATab, kAddFolder_DoesNotExist, kAddFolder_SystemFolder, kAddFolder_HiddenFolder, kAddFolder_IsDriveRoot, kAddFolder_IsOnCDROM, kAddFolder_UserProfileFolder, kAddFolder_DesktopFolder };
+                MessageBox.Show(this, string.Format(messages[(int)result], path), kBrowseForFolderDlgTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            // The tabs are reloaded without a tree; selecting the new last tab loads its tree.
+            this.mSuppressSelectTab = true;
+            this.RefreshAll();
+            this.mSuppressSelectTab = false;
+            this.mTabControl.SelectedIndex = this.mTabControl.TabCount - 1;
+        }
+
+        /// <summary>
+        /// Removes a custom tab once the user confirms; the folder itself stays on disk. The
+        /// later tabs move down one place, and their current folders with them.
+        /// </summary>
+        private unsafe void RemoveCustomFolder(int index)
+        {
+            TabType tabType = TabType.TabSystem;
+            if ((index >= this.mTabControl.TabCount) || !this.mTabControl.GetTabType(index, ref tabType) || (tabType != TabType.TabCustomGallery))
+            {
+                return;
+            }
+            string name = this.mTabControl.TabPages[index].Text;
+            if (MessageBox.Show(this, string.Format(kConfirmRemoveFolderMsg, name), name, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            {
+                return;
+            }
+            if (Module1.GetGalleryHost(this.mGalleryCallback).RemoveCustomFolder(index))
+            {
+                for (int i = index; i < this.mCurrentFolderIds.Length - 1; i++)
+                {
+                    this.mCurrentFolderIds[i] = this.mCurrentFolderIds[i + 1];
+                }
+                this.mCurrentFolderIds[this.mCurrentFolderIds.Length - 1] = null;
+                this.RefreshAll();
+            }
+        }
+
+        private unsafe void OnRefreshTimer_Tick(object sender, EventArgs e)
+        {
+            if (Module1.GetGalleryHost(this.mGalleryCallback).HasChanged())
+            {
+                this.RefreshAll();
+            }
+        }
+
+        private unsafe void mManageLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Module1.GetGalleryHost(this.mGalleryCallback).Manage();
         }
 
         private void DisposeComponents()
