@@ -24,13 +24,12 @@ namespace SoftwareUpdate
 
 	public static class NativeHelpers
 	{
-		// the screen's DPI over the design DPI of 96
+		// the DPI of the window's screen over the design DPI of 96, from the welcome centre's DPI helper
 		public static double GetDpiFactor(int hwnd)
 		{
-			using (Graphics g = Graphics.FromHwnd(new IntPtr(hwnd)))
-			{
-				return g.DpiX / 96.0;
-			}
+			int dpiX = 0, dpiY = 0;
+			Module1.GetScreenDpi(Screen.FromHandle(new IntPtr(hwnd)), DpiType.Effective, ref dpiX, ref dpiY);
+			return dpiX / 96.0;
 		}
 	}
 }

@@ -421,13 +421,6 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe IWCtrPaneHost GetPaneHost(IWCtrPaneCallbackBase* e)
-	{
-		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);
-		return (IWCtrPaneHost)handle.Target;
-	}
-
-	[SecuritySafeCritical]
 	internal static unsafe Gallery.IGalleryHost GetGalleryHost(Gallery.IGalleryCallbacks* e)
 	{
 		GCHandle handle = (GCHandle)new IntPtr(*(long*)e);

@@ -15,7 +15,7 @@ using WelcomeCenterUI;
 
 namespace Host
 {
-    internal unsafe partial class WelcomeHost : IWCtrHost, IWCtrPaneHost, MostRecentlyUsed.IMRUHost, IDisposable
+    internal unsafe partial class WelcomeHost : IWCtrHost, MostRecentlyUsed.IMRUHost, IDisposable
     {
         internal readonly List<string> RecentFiles = new List<string>();
         // Everything the window and pane asked, as printed.

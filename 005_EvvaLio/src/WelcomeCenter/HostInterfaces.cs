@@ -3,8 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The host's pane callbacks. Eight bytes like WCtrCallback; the first eight hold a GCHandle to
-/// the IWCtrPaneHost behind it (Module1.GetPaneHost).
+/// The host's pane callbacks. Eight bytes like WCtrCallback; the panes only keep the pointer.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
@@ -42,13 +41,6 @@ internal interface IWCtrHost
     void ShowNewFeatures();
     void ShowFeatureManager();
     void ShowWelcomeCenterHelp();
-}
-
-/// <summary>
-/// The calls a pane makes on its host (behind IWCtrPaneCallbackBase*).
-/// </summary>
-internal interface IWCtrPaneHost
-{
 }
 
 namespace Gallery
