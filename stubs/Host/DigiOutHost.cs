@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using DigiOut;
@@ -25,7 +24,6 @@ namespace Host
         }
 
         private readonly string path;
-        private GCHandle handle;
         internal readonly List<Configuration> Configurations = new List<Configuration>();
         internal readonly ConfigurationCallback* Callback;
         // The device's output lines, line 1 in bit 0.
@@ -49,9 +47,7 @@ namespace Host
                     OnToolbar = field.Length > 2 && field[2].Trim() == "1"
                 });
             }
-            this.handle = GCHandle.Alloc(this);
-            this.Callback = (ConfigurationCallback*)Marshal.AllocHGlobal(sizeof(ConfigurationCallback));
-            *(long*)this.Callback = GCHandle.ToIntPtr(this.handle).ToInt64();
+            this.Callback = (ConfigurationCallback*)Program.NewSlot(this);
         }
 
         internal static int Run(string[] args, bool select)
@@ -152,8 +148,7 @@ namespace Host
 
         public void Dispose()
         {
-            Marshal.FreeHGlobal((IntPtr)this.Callback);
-            this.handle.Free();
+            Program.FreeSlot(this.Callback);
         }
     }
 }

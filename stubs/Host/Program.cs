@@ -2,6 +2,7 @@
 // host: it opens a part's screen through the part's own entry points and answers the part's calls
 // from input files, one subcommand per screen.
 using System;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace Host
@@ -26,6 +27,25 @@ namespace Host
                     Console.Error.WriteLine("usage: Host.exe COMMAND ARGS (see README.md)");
                     return 2;
             }
+        }
+
+        // An eight-byte native slot holding a GCHandle to target, stored as a long, as the
+        // parts' Get helpers read it.
+        internal static unsafe void* NewSlot(object target)
+        {
+            long* slot = (long*)Marshal.AllocHGlobal(8);
+            *slot = GCHandle.ToIntPtr(GCHandle.Alloc(target)).ToInt64();
+            return slot;
+        }
+
+        internal static unsafe void FreeSlot(void* slot)
+        {
+            if (slot == null)
+                return;
+            long handle = *(long*)slot;
+            if (handle != 0)
+                GCHandle.FromIntPtr(new IntPtr(handle)).Free();
+            Marshal.FreeHGlobal((IntPtr)slot);
         }
     }
 }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using SoftwareUpdate;
@@ -46,11 +45,9 @@ namespace Host
         // the slot is released with the form.
         public unsafe ManagerForm CreateForm(bool allowSettings)
         {
-            IntPtr slot = Marshal.AllocHGlobal(8);
-            GCHandle handle = GCHandle.Alloc(this);
-            *(long*)slot = GCHandle.ToIntPtr(handle).ToInt64();
+            IntPtr slot = (IntPtr)Program.NewSlot(this);
             ManagerForm form = new ManagerForm((ManagerInterface*)slot, CultureInfo.CurrentUICulture.LCID, allowSettings);
-            form.Disposed += delegate { handle.Free(); Marshal.FreeHGlobal(slot); };
+            form.Disposed += delegate { Program.FreeSlot((void*)slot); };
             return form;
         }
 

@@ -35,7 +35,7 @@ namespace Host
         {
             mGalleryDir = Path.GetFullPath(galleryDir).TrimEnd(Path.DirectorySeparatorChar);
             WelcomeCenter.IADIWCtrFolderTree* folderTree;
-            mGalleryHolder = Module1.CreateGalleryPane(this.PaneSlot, (IGalleryCallbacks*)NewSlot(this), this.WCtrSlot, &folderTree);
+            mGalleryHolder = Module1.CreateGalleryPane(this.PaneSlot, (IGalleryCallbacks*)Program.NewSlot(this), this.WCtrSlot, &folderTree);
             GalleryPane pane = Module1.GetGalleryPane((NativePointerC*)&mGalleryHolder->mPane);
             form.AddGalleryPane(pane);
             mGallerySignature = GallerySignature();

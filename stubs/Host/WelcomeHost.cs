@@ -62,15 +62,15 @@ namespace Host
                 Console.WriteLine((File.Exists(path) ? "recent file: " : "recent file (missing): ") + path);
             }
 
-            this.WCtrSlot = (WCtrCallback*)NewSlot(this);
-            this.PaneSlot = (IWCtrPaneCallbackBase*)NewSlot(this);
-            this.MRUSlot = (MostRecentlyUsed.IMRUCallbacks*)NewSlot(this);
+            this.WCtrSlot = (WCtrCallback*)Program.NewSlot(this);
+            this.PaneSlot = (IWCtrPaneCallbackBase*)Program.NewSlot(this);
+            this.MRUSlot = (MostRecentlyUsed.IMRUCallbacks*)Program.NewSlot(this);
 
             this.FormSlot = (MainFormHolder*)Marshal.AllocHGlobal(8);
             Module1.AllocateMainFormHandle((NativePointerE*)this.FormSlot);
             Module1.StoreMainForm((NativePointerE*)this.FormSlot, new WCtrMainForm(this.WCtrSlot));
 
-            this.MRUPaneSlot = (MRUPaneHolder*)NewSlot(null);
+            this.MRUPaneSlot = (MRUPaneHolder*)Program.NewSlot(null);
             Module1.AssignMruPane((msclr.NativeHandleTwo*)this.MRUPaneSlot, new MRUPane(this.PaneSlot, this.MRUSlot, this.WCtrSlot));
             Module1.LoadMRUPane(this.FormSlot, this.MRUPaneSlot);
         }
@@ -103,23 +103,6 @@ namespace Host
             }
         }
 
-        private static void* NewSlot(object target)
-        {
-            long* slot = (long*)Marshal.AllocHGlobal(8);
-            *slot = GCHandle.ToIntPtr(GCHandle.Alloc(target)).ToInt64();
-            return slot;
-        }
-
-        private static void FreeSlot(void* slot)
-        {
-            if (slot == null)
-                return;
-            long handle = *(long*)slot;
-            if (handle != 0)
-                GCHandle.FromIntPtr(new IntPtr(handle)).Free();
-            Marshal.FreeHGlobal((IntPtr)slot);
-        }
-
         public void Dispose()
         {
             if (this.FormSlot != null)
@@ -129,10 +112,10 @@ namespace Host
                 Marshal.FreeHGlobal((IntPtr)this.FormSlot);
                 this.FormSlot = null;
             }
-            FreeSlot(this.MRUPaneSlot);
-            FreeSlot(this.WCtrSlot);
-            FreeSlot(this.PaneSlot);
-            FreeSlot(this.MRUSlot);
+            Program.FreeSlot(this.MRUPaneSlot);
+            Program.FreeSlot(this.WCtrSlot);
+            Program.FreeSlot(this.PaneSlot);
+            Program.FreeSlot(this.MRUSlot);
             this.MRUPaneSlot = null;
             this.WCtrSlot = null;
             this.PaneSlot = null;
