@@ -1,4 +1,3 @@
-using System.Windows;
 using System.Windows.Controls;
 
 namespace WPFControls {
@@ -7,10 +6,6 @@ namespace WPFControls {
     /// </summary>
     public class RALDARENGrid : Control {
         private IADIGridViewModel mVM;
-
-        static RALDARENGrid() {
-            DefaultStyleKeyProperty.OverrideMetadata( typeof( RALDARENGrid ), new FrameworkPropertyMetadata( typeof( RALDARENGrid ) ) );
-        }
 
         public IADIGridViewModel VM {
             get { return mVM; }
