@@ -235,15 +235,40 @@ public unsafe class GalleryTests : IDisposable
         {
             ((GalleryRenameTabDlg)dialog).PassedValue = ".";
             Accept(dialog);
-            open = dialog.Visible;
-            ErrorProvider provider = (ErrorProvider)typeof(GalleryRenameTabDlg).GetField("mErrProvTabName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-            error = provider.GetError(dialog.Controls["edtName"]);
-            ((Button)dialog.CancelButton).PerformClick();
+            // Looked at once the press has been handled, as the user sees it.
+            Timer later = new Timer();
+            later.Tick += delegate
+            {
+                later.Stop();
+                open = dialog.Visible;
+                ErrorProvider provider = (ErrorProvider)typeof(GalleryRenameTabDlg).GetField("mErrProvTabName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                error = provider.GetError(dialog.Controls["edtName"]);
+                ((Button)dialog.CancelButton).PerformClick();
+            };
+            later.Start();
         });
         Get<ToolStripMenuItem>("mRenameFolderToolStripMenuItem").PerformClick();
         Assert.True(open);
         Assert.Equal("\".\" is not a valid tab name.", error);
         Assert.Equal("Tutorials", Tabs.TabPages[1].Text);
+    }
+
+    [Fact]
+    public void W7_TreeFocusRepaintsTheSelectedNodesIcon()
+    {
+        mForm.Show();
+        Application.DoEvents();
+        List<System.Drawing.Rectangle> repainted = new List<System.Drawing.Rectangle>();
+        Tree.Invalidated += (sender, e) => repainted.Add(e.InvalidRect);
+        Call("mFolderTree_Enter", Tree, EventArgs.Empty);
+        System.Drawing.Rectangle label = Tree.SelectedNode.Bounds;
+        int size = Tree.ImageList.ImageSize.Width;
+        Assert.Contains(repainted, r => r.Contains(new System.Drawing.Rectangle(label.Left - size - 3, label.Top, size, label.Height)));
+
+        Tree.SelectedNode = null;
+        repainted.Clear();
+        Call("mFolderTree_Leave", Tree, EventArgs.Empty);
+        Assert.Empty(repainted);
     }
 
     [Fact]

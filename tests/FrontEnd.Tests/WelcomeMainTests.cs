@@ -99,6 +99,15 @@ public unsafe class WelcomeMainTests : IDisposable
         Assert.Equal(0, List.Items[0].ImageIndex);
         Assert.Equal(System.Drawing.SystemColors.GrayText, List.Items[2].ForeColor);
 
+        // The pane's own tab strip in place of the designer's template, painted as a system tab.
+        EvvaLio.WCtrTabControl tabs = Get<EvvaLio.WCtrTabControl>(host.Pane, "mTabControl");
+        Assert.Same(host.Pane, tabs.Parent);
+        Assert.Null(Get<Control>(host.Pane, "mMRUTabTemplate").Parent);
+        Assert.Equal(new[] { "Recent Files" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+        Assert.Same(Get<ContextMenuStrip>(host.Pane, "mMRUCtxtMenu"), tabs.ContextMenuStrip);
+        using (System.Drawing.Bitmap strip = new System.Drawing.Bitmap(tabs.Width, tabs.Height))
+            tabs.DrawToBitmap(strip, tabs.ClientRectangle);
+
         Get<TextBox>(host.Pane, "mEdtSearch").Text = "EXER";
         Assert.Equal(new[] { "Exercise.exp" }, Shown);
         Assert.Equal("1", List.Items[0].Tag.ToString());

@@ -605,6 +605,13 @@ namespace WelcomeCenterUI
 
         private void InvalidateSelectedTreeNodeIcon()
         {
+            TreeNode node = this.mFolderTree.SelectedNode;
+            if (node != null)
+            {
+                // The icon is drawn left of the label's bounds, so the row up to the label is
+                // repainted.
+                this.mFolderTree.Invalidate(new Rectangle(0, node.Bounds.Top, node.Bounds.Left, node.Bounds.Height));
+            }
         }
 
         private Image GetDefaultNodeBannerBkgnd()

@@ -99,7 +99,9 @@ namespace WelcomeCenterUI
 			((System.ComponentModel.ISupportInitialize)this.mErrProvTabName).BeginInit();
 			base.SuspendLayout();
 			resources.ApplyResources(this.btnOK, "btnOK");
-			this.btnOK.DialogResult = DialogResult.OK;
+			// OK's click sets DialogResult itself, after the flag, since Mono starts the close from
+			// the button's DialogResult before the click handler runs.
+			this.btnOK.DialogResult = DialogResult.None;
 			this.btnOK.Name = "btnOK";
 			this.btnOK.UseVisualStyleBackColor = true;
 			this.btnOK.Click += new EventHandler(this.btnOK_Click);
@@ -194,6 +196,7 @@ namespace WelcomeCenterUI
 			// The flag is set after the click validates, and OnFormClosing validates again because
 			// DialogResult.OK starts the close.
 			this.mOkClicked = true;
+			base.DialogResult = DialogResult.OK;
 		}
 
 		private void tmrValidation_Tick(object sender, EventArgs e)

@@ -22,6 +22,23 @@ namespace WelcomeCenterUI
             InitializeStrings();
             InitializeComponent();
 
+            // The welcome centre's own tab strip takes the template's place and its Recent Files
+            // page, tagged as a system tab as WCtrTabControl.AddTab tags its pages.
+            mTabControl = new EvvaLio.WCtrTabControl();
+            mTabControl.Name = "mTabControl";
+            mTabControl.Location = mMRUTabTemplate.Location;
+            mTabControl.Size = mMRUTabTemplate.Size;
+            mTabControl.Anchor = mMRUTabTemplate.Anchor;
+            mTabControl.ItemSize = mMRUTabTemplate.ItemSize;
+            mTabControl.ShowToolTips = mMRUTabTemplate.ShowToolTips;
+            mTabControl.HotTrack = mMRUTabTemplate.HotTrack;
+            mTabControl.TabStop = false;
+            mTabControl.ContextMenuStrip = mMRUCtxtMenu;
+            mTabPageMRU.Tag = (uint)TabType.TabSystem;
+            mTabControl.TabPages.Add(mTabPageMRU);
+            Controls.Remove(mMRUTabTemplate);
+            Controls.Add(mTabControl);
+
             mBtnNew = new EvvaLio.ButtonCloneOpenNew();
             SetupButton(mBtnNewTmpl, mBtnNew, "mBtnNew", kBtnNewText, new EventHandler(mBtnNew_Click));
             mBtnOpen = new EvvaLio.ButtonCloneOpenNew();
