@@ -285,8 +285,8 @@ namespace WPFControls {
             if( CanWholeColumnSelect ) {
                 // When the pointer is back on the row where the drag began, the row range snaps
                 // back to row 0.
-                int r = VM.RowPixMap.PixToCell( pos.Y );
-                if( mOrigRow >= 0 && mOrigRow == r + VM.FixedRowCount )
+                int r = VM.GetAbsoluteRow( VM.RowPixMap.PixToCell( pos.Y ) );
+                if( mOrigRow >= 0 && mOrigRow == r )
                     r = 0;
                 VM.AddRowsUpTo( r );
                 VM.ActiveSelection.DragRowSelectionTo( r );
