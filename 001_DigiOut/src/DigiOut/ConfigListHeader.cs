@@ -52,12 +52,14 @@ namespace DigiOut
             }
             LinearGradientBrush brush = new LinearGradientBrush(gradientArea, this.BackColor, this.mGradientCol, LinearGradientMode.Vertical);
             e.Graphics.FillRectangle(brush, gradientArea);
+            brush.Dispose();
             // The bottom base line is drawn on Vista and later, and on any system without visual
             // styles; XP and 2000 with styles skip it.
             if ((this.mOSys >= OsGeneration.kOSVista) || !Application.RenderWithVisualStyles)
             {
                 pen = new Pen(this.mBaseLineCol);
                 e.Graphics.DrawLine(pen, 0, base.Bounds.Height - 1, base.Bounds.Width - 1, base.Bounds.Height - 1);
+                pen.Dispose();
             }
         }
 

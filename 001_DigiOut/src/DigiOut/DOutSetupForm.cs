@@ -514,6 +514,8 @@ namespace DigiOut {
 
 			// draw border around the header bar and the list panel.
 			grp.DrawRectangle(outlinePen, useRect);
+			grp.Dispose();
+			outlinePen.Dispose();
 		}
 
 		/// <summary>
