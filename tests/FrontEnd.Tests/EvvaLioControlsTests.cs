@@ -178,6 +178,13 @@ public unsafe class EvvaLioControlsTests
 			Assert.Empty(list.Items);
 			Assert.Equal(-1, list.GetItemIndexAt(new Point(5, 5)));
 
+			// An item the list refuses (no title) leaves the list as it was before it, and not
+			// suspended (Mono's ListBox keeps BeginUpdate in this field).
+			list.AddRange(new System.Collections.ArrayList { new ListBoxItemEx(null, "Kept", "Description", null), new ListBoxItemEx(null, null, "Description", null) });
+			Assert.Equal(1, list.GetNumberOfItems());
+			Assert.False((bool)typeof(ListBox).GetField("suspend_layout", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list));
+			Paint(list);
+
 			CreateParams createParams = (CreateParams)typeof(ToolTip).GetProperty("CreateParams", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(toolTip);
 			Assert.Equal(IntPtr.Zero, createParams.Parent);
 		}

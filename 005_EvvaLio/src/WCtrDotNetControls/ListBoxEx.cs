@@ -112,10 +112,21 @@ namespace WCtrDotNetControls
 
 			BeginUpdate();
 			// The cache is filled before Items.Add, so any draw triggered by the add already finds
-			// the object at its index.
-			mItemCache.Add(lbi);
-			Items.Add(lbi.Title);
-			EndUpdate();
+			// the object at its index. An item that Items refuses leaves the cache again.
+			try
+			{
+				mItemCache.Add(lbi);
+				Items.Add(lbi.Title);
+			}
+			catch (Exception)
+			{
+				mItemCache.RemoveAt(mItemCache.Count - 1);
+				throw;
+			}
+			finally
+			{
+				EndUpdate();
+			}
 		}
 
 		#endregion
@@ -127,8 +138,7 @@ namespace WCtrDotNetControls
 			{
 				BeginUpdate();
 				// Null entries and objects that are not ListBoxItemEx are skipped. Any exception
-				// ends the loop silently, and then the outer BeginUpdate has no matching
-				// EndUpdate.
+				// ends the loop silently; EndUpdate still runs.
 				for (int i = 0; i < lbItems.Count; i++)
 				{
 					if (lbItems[i] != null)
@@ -140,10 +150,13 @@ namespace WCtrDotNetControls
 						}
 					}
 				}
-				EndUpdate();
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				EndUpdate();
 			}
 		}
 		#endregion
