@@ -94,6 +94,10 @@ namespace EvvaLio
                     DivStarImage = MakeDisabledImage(this.Image);
                 }
                 cep.PaintImage(DivStarImage, nAdjHMargin, nAdjVMargin, nAdjHPadding, nAdjVPadding);
+                if (DivStarImage != this.Image)
+                {
+                    DivStarImage?.Dispose();
+                }
                 // Any exception while painting is swallowed, so a bad image leaves the button
                 // blank and the paint cycle still completes.
                 return; // success

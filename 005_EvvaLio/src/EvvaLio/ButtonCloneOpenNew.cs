@@ -731,10 +731,14 @@ namespace EvvaLio
                 }
                 else
                 {
-                    // This bitmap is created on every paint and is never disposed.
+                    // This bitmap is created on every paint and disposed once painted.
                     img = this.MakeDisabledImage(this.Image);
                 }
                 g.PaintImage(img);
+                if (img != this.Image)
+                {
+                    img?.Dispose();
+                }
 
                 //
                 // text

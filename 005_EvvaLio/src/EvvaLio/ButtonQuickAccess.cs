@@ -203,6 +203,10 @@ namespace EvvaLio
                     img = this.MakeDisabledImage(this.Image);
                 }
                 g.PaintImage(img, imageTop);
+                if (img != this.Image)
+                {
+                    img?.Dispose();
+                }
 
                 //
                 // text
