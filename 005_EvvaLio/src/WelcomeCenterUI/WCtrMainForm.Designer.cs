@@ -339,7 +339,7 @@ namespace WelcomeCenterUI
             mPaneFlowPanel.SuspendLayout();
             mPaneFlowPanel.Controls.Add(pane);
             mPaneFlowPanel.PerformLayout();
-            mPaneFlowPanel.ResumeLayout(false);
+            mPaneFlowPanel.ResumeLayout(true);
         }
 
         public void AddGalleryPane(GalleryPane pane)
