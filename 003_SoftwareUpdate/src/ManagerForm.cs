@@ -871,9 +871,9 @@ this.SuspendLayout();
 
 					glyphSize = System.Windows.Forms.CheckBoxRenderer.GetGlyphSize(e.Graphics, glyphState);
 					// Centres the glyph vertically and uses the same gap as its left margin, e.g.
-					// a 20 px row and 13 px glyph give Y = top + 3 and X = 3.
+					// a 20 px row and 13 px glyph give Y = top + 3 and X = left + 3.
 					p.Y = e.Bounds.Top + (e.Bounds.Height - glyphSize.Height) / 2;
-					p.X = p.Y - e.Bounds.Top;
+					p.X = e.Bounds.Left + p.Y - e.Bounds.Top;
 
 					System.Windows.Forms.CheckBoxRenderer.DrawCheckBox(e.Graphics, p, glyphState);
 
@@ -988,6 +988,8 @@ this.SuspendLayout();
 				RectangleF rf = r;
 
 				e.Graphics.DrawString(e.SubItem.Text, this.Font, textBrush, rf, drawFormat);
+				textBrush.Dispose();
+				drawFormat.Dispose();
 
 				// need to know width of drawn product string so that the "new" icon
 				// can be appended to the right place
